@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Game
+{
+	/// <summary>
+	/// Runs in edit mode as well as play mode; the class has no members.
+	/// </summary>
+	[ExecuteInEditMode]
+	public class ParallaxWorldMetrics : MonoBehaviour
+	{
+	}
+}
