@@ -1,4 +1,3 @@
-using additions;
 using UnityEngine;
 using Moon.Core;
 

@@ -1,6 +1,5 @@
 using Moon.Core;
 using TouchScript.Gestures;
-using TouchScript.Examples.CameraControl;
 using UnityEngine;
 
 namespace Game

@@ -19,6 +19,7 @@ namespace Game
 			// ±2.
 			bbox.SetMinMax(transform.position, transform.position);
 			bbox.Expand(transform.localScale);
+			MusicManager.Instance.Init();
 		}
 	
 		// Update is called once per frame
