@@ -65,6 +65,10 @@ public abstract class SceneTest : IDisposable
         return input;
     }
 
+    protected static float Direction(GameObject actor) { return actor.GetComponent<Animator>().GetFloat("Direction"); }
+
+    protected static bool Param(GameObject actor, string name) { return actor.GetComponent<Animator>().GetBool(name); }
+
     protected static BoxCollider Box(GameObject go, float width, float height, float depth = 1f, bool trigger = false)
     {
         BoxCollider box = go.AddComponent<BoxCollider>();
