@@ -22,6 +22,9 @@ public abstract class SceneTest : IDisposable
         Host.Reset();
         PlayerPrefs.path = Path.GetTempFileName();
         Time.deltaTime = 0.02f;
+        Screen.width = 1280;
+        Screen.height = 720;
+        Screen.dpi = 0f;
     }
 
     public void Dispose()
