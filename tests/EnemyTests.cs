@@ -163,6 +163,15 @@ public class EnemyTests : SceneTest
         Assert.False(Param(robot.jail1, "Open"));
     }
 
+    /// <summary>A laser beam at (0, 1) pointing along +x.</summary>
+    LineRenderer Beam<T>() where T : Component
+    {
+        GameObject beam = Make("Beam", 0f, 1f);
+        beam.transform.eulerAngles = new Vector3(0f, 90f, 0f);
+        beam.AddComponent<T>();
+        return beam.AddComponent<LineRenderer>();
+    }
+
     [Fact]
     public void RobotLaserStopsAtTheFirstThingHitAndKillsAPlayer()
     {
@@ -170,10 +179,7 @@ public class EnemyTests : SceneTest
         Level(player);
         GameObject crate = Make("Crate", 3f, 1f);
         Box(crate, 1f, 1f);
-        GameObject beam = Make("Beam", 0f, 1f);
-        beam.transform.eulerAngles = new Vector3(0f, 90f, 0f);
-        LineRenderer line = beam.AddComponent<LineRenderer>();
-        beam.AddComponent<RobotLaser>();
+        LineRenderer line = Beam<RobotLaser>();
         Frames();
         Assert.Equal(2.5f, line.GetPosition(1).z, 3);
         Assert.False(player.GetComponent<ActorInput2DHelper>().IsDead());
@@ -190,10 +196,7 @@ public class EnemyTests : SceneTest
         Level(player);
         Alien3Mind alien = Alien(player, 4f);
         Mantis mantis = Boss(player, 6f);
-        GameObject beam = Make("Beam", 0f, 1f);
-        beam.transform.eulerAngles = new Vector3(0f, 90f, 0f);
-        LineRenderer line = beam.AddComponent<LineRenderer>();
-        beam.AddComponent<JackLaser>();
+        LineRenderer line = Beam<JackLaser>();
         Frames();
         Assert.Equal(3.5f, line.GetPosition(1).z, 3);
         Assert.True(alien.IsDead());

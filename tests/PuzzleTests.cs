@@ -137,6 +137,19 @@ public class PuzzleTests : SceneTest
         Assert.Equal(1.2f, wave.transform.localScale.x, 3);
     }
 
+    ActionButton Button(GameObject player, GameObject door, float x)
+    {
+        GameObject button = Make("Button", x, 1f);
+        button.AddComponent<Renderer>();
+        Box(button, 1f, 1f, 1f, true);
+        button.AddComponent<TapGesture>();
+        ActionButton action = button.AddComponent<ActionButton>();
+        action.target = player;
+        action.actionObject = door;
+        action.action = "Open";
+        return action;
+    }
+
     [Fact]
     public void ActionButtonShowsInRangeAndTogglesItsActionOnce()
     {
@@ -146,15 +159,9 @@ public class PuzzleTests : SceneTest
         animator.Play("Idle");
         GameObject door = Make("Door");
         door.AddComponent<Animator>();
-        GameObject button = Make("Button", 5f, 1f);
-        button.AddComponent<Renderer>();
-        Box(button, 1f, 1f, 1f, true);
-        button.AddComponent<TapGesture>();
-        ActionButton action = button.AddComponent<ActionButton>();
-        action.target = player;
+        ActionButton action = Button(player, door, 5f);
+        GameObject button = action.gameObject;
         action.distanceX = 2f;
-        action.actionObject = door;
-        action.action = "Open";
         action.oneShot = true;
         action.perform = Cutscene(Make("Perform"));
         Frames();
@@ -184,15 +191,9 @@ public class PuzzleTests : SceneTest
         GameObject door = Make("Door"), power = Make("Power");
         door.AddComponent<Animator>();
         power.AddComponent<Animator>();
-        GameObject button = Make("Button", 0f, 1f);
-        button.AddComponent<Renderer>();
-        Box(button, 1f, 1f, 1f, true);
-        button.AddComponent<TapGesture>();
-        ActionButton action = button.AddComponent<ActionButton>();
+        ActionButton action = Button(player, door, 0f);
+        GameObject button = action.gameObject;
         action.useRange = false;
-        action.target = player;
-        action.actionObject = door;
-        action.action = "Open";
         action.conditionObject = power;
         action.conditionState = "On";
         action.perform = Cutscene(Make("Perform"));
