@@ -66,23 +66,24 @@ public class CutsceneTests : SceneTest
         GameObject player = Player();
         Level(player);
         Animator animator = player.GetComponent<Animator>();
-        Commander commander = Script(player, new GameObject[0], "Actor 0", "WaitTime 0.1", "WaitState Idle 1", "Say Done", "HALT");
-        Seconds(1f);
-        animator.Play("Idle");
+        Commander commander = Script(player, new GameObject[0], "Actor 0", "WaitState Idle 1", "WaitState Idle 0.5", "Say Done", "HALT");
         Seconds(0.6f);
+        animator.Play("Idle");
+        Seconds(1.2f);
+        Assert.Equal("", commander.labels[0].Text);
         animator.Play("Walk");
         Frames();
         animator.Play("Idle");
-        Seconds(0.6f);
+        Seconds(0.4f);
         Assert.Equal("", commander.labels[0].Text);
-        Seconds(0.5f);
+        Seconds(0.2f);
         Assert.Equal("Done", commander.labels[0].Text);
         Frames();
         Assert.False(commander.enabled);
 
         commander.labels[0].Text = "";
         commander.enabled = true;
-        Seconds(1.5f);
+        Seconds(1.7f);
         Assert.Equal("Done", commander.labels[0].Text);
     }
 
