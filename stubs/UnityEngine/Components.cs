@@ -96,7 +96,6 @@ namespace UnityEngine
     {
         public float time;
         public float duration = 5f;
-        public bool loop = true;
         public bool enableEmission = true;
         public bool isPlaying { get; private set; }
 
@@ -104,14 +103,10 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
         public bool IsAlive() { return isPlaying; }
 
-        /// <summary>Time runs while playing and wraps over the duration when looping.</summary>
+        /// <summary>Time runs while playing, looping over the duration.</summary>
         internal void Advance(float deltaTime)
         {
-            if (!isPlaying) return;
-            time += deltaTime;
-            if (time < duration) return;
-            if (loop) time -= duration;
-            else Stop();
+            if (isPlaying) time = (time + deltaTime) % duration;
         }
     }
 

@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public Vector3(float x, float y) : this(x, y, 0f) { }
-
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
@@ -65,6 +63,8 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
+        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace UnityEngine
             Vector3 pull = (currentVelocity + offset * omega) * Time.deltaTime;
             currentVelocity = (currentVelocity - pull * omega) * decay;
             Vector3 result = target + (offset + pull) * decay;
-            if ((target - current).x * (result - target).x + (target - current).y * (result - target).y + (target - current).z * (result - target).z > 0f) {
+            if (Dot(target - current, result - target) > 0f) {
                 result = target;
                 currentVelocity = zero;
             }
