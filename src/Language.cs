@@ -5,8 +5,7 @@ using UnityEngine;
 public enum LanguageCode
 {
     EN,
-    DE,
-    FR
+    DE
 }
 
 /// <summary>
@@ -75,7 +74,6 @@ public static class Language
         {
             case SystemLanguage.English: return "EN";
             case SystemLanguage.German: return "DE";
-            case SystemLanguage.French: return "FR";
             default: return string.Empty;
         }
     }

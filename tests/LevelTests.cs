@@ -212,7 +212,7 @@ public class LevelTests : SceneTest
     {
         Assert.Equal("PLAY", Localize("PLAY", SystemLanguage.English));
         Assert.Equal("SPIELEN", Localize("PLAY", SystemLanguage.German));
-        Assert.Equal("CONTINUE", Localize("CONTINUE", SystemLanguage.Spanish));
+        Assert.Equal("< BACK", Localize("BACK", SystemLanguage.French));
         Assert.Equal("< BACK", Localize("BACK", SystemLanguage.English));
         Assert.Equal("MISSING", Localize("MISSING", SystemLanguage.English));
     }

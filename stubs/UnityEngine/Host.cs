@@ -141,7 +141,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { English, French, German, Spanish, Unknown }
+    public enum SystemLanguage { English, French, German, Unknown }
 
     public class TextAsset : Object
     {
