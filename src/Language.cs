@@ -37,17 +37,11 @@ public static class Language
     {
         LocalizationSettings settings = (LocalizationSettings)Resources.Load("Languages/LocalizationSettings");
 
-        // The system language is taken when it is one of the codes, else the default code.
+        // The system language is taken when it has a code, else the default code.
         LanguageCode language = LocalizationSettings.GetLanguageEnum(settings.defaultLangCode);
-        if (settings.useSystemLanguagePerDefault)
+        if (settings.useSystemLanguagePerDefault && SystemLanguageCode() != null)
         {
-            foreach (LanguageCode code in System.Enum.GetValues(typeof(LanguageCode)))
-            {
-                if (SystemLanguageCode() == code + "")
-                {
-                    language = code;
-                }
-            }
+            language = SystemLanguageCode().Value;
         }
 
         strings = new Dictionary<string, string>();
@@ -68,13 +62,13 @@ public static class Language
         }
     }
 
-    private static string SystemLanguageCode()
+    private static LanguageCode? SystemLanguageCode()
     {
         switch (Application.systemLanguage)
         {
-            case SystemLanguage.English: return "EN";
-            case SystemLanguage.German: return "DE";
-            default: return string.Empty;
+            case SystemLanguage.English: return LanguageCode.EN;
+            case SystemLanguage.German: return LanguageCode.DE;
+            default: return null;
         }
     }
 }

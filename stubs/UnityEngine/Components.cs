@@ -153,7 +153,7 @@ namespace UnityEngine
         public Texture2D(int width, int height) { }
     }
 
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum ScaleMode { StretchToFill, ScaleToFit }
 
     public static class GUI
     {

@@ -141,7 +141,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { English, French, German, Unknown }
+    public enum SystemLanguage { English, French, German }
 
     public class TextAsset : Object
     {
