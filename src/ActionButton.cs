@@ -46,8 +46,7 @@ public class ActionButton : MonoBehaviour {
 		
 		this.GetComponent<TapGesture>().StateChanged += Tap;
 		
-		// Without a target no animator or hashes are set up, so Tap would fail on the null
-		// animator if it ever fired.
+		// Without a target no animator or hashes are set up, so Tap ignores every tap.
 		if (target != null) {
 			animator = target.GetComponent<Animator>();
 			
@@ -69,7 +68,7 @@ public class ActionButton : MonoBehaviour {
 	
 	void Tap(object sender, GestureStateChangeEventArgs args)
 	{
-		if (GameManager.Instance.IsInputAllowed()) {
+		if (GameManager.Instance.IsInputAllowed() && animator != null) {
 			nameHash = animator.GetCurrentAnimatorStateInfo(0).nameHash;
 			
 			// Taps count only while the target is in the Idle state, so a tap mid-walk or mid-roll

@@ -9,6 +9,7 @@ public class ParticleSound : MonoBehaviour
 	private ParticleSystem particles;
 	private SoundEffects sound;
 	private bool played;
+	private float lastTime;
 
 	// Use this for initialization
 	void Start ()
@@ -26,10 +27,11 @@ public class ParticleSound : MonoBehaviour
 			played = true;
 			sound.PlaySoundFX(soundName);
 		}
-		// Re-arms when the time wraps into the first 0.1 s of a new loop.
-		if( played && particles.time > 0f && particles.time < 0.1f) 
+		// Re-arms when the time wraps back to the start of a new loop.
+		if( played && particles.time < lastTime) 
 		{
 			played = false;
 		}
+		lastTime = particles.time;
 	}
 }

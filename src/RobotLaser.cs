@@ -52,5 +52,8 @@ public class RobotLaser : MonoBehaviour
 		        hit.collider.GetComponent<ActorInput2DHelper>().Die();
 		    }
 		}
+		else {
+		    lr.SetPosition(1, originalTarget);
+		}
 	}
 }

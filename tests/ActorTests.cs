@@ -83,7 +83,7 @@ public class ActorTests : SceneTest
     public void CameraFollowsPansWhenAllowedAndNeverShowsOutsideTheWorld()
     {
         GameObject player = Player(x: 6f);
-        Level(player);
+        PlayerInput input = Level(player);
         GameObject rig = CameraRig();
         CameraPan cameraPan = rig.GetComponent<CameraPan>();
         PanGesture pan = rig.GetComponent<PanGesture>();
@@ -107,6 +107,12 @@ public class ActorTests : SceneTest
         cameraPan.specialTarget = Make("Target", -5f);
         Seconds(5f);
         Assert.InRange(rig.transform.position.x, -5f, -4.5f);
+
+        cameraPan.specialTarget = null;
+        input.ActiveSecondaryPlayer();
+        input.allowInput = false;
+        pan.SetState(Gesture.GestureState.Began);
+        Frames();
     }
 
     [Fact]
@@ -132,6 +138,10 @@ public class ActorTests : SceneTest
         Assert.Equal(270f, player.transform.eulerAngles.y, 3);
         Assert.Equal(0f, player.transform.position.y, 2);
         Assert.True(controller.isGrounded && Param(player, "LandTall"));
+        controller.Move(new Vector3(0f, 3f, 0f));
+        Frames();
+        Assert.True(player.transform.position.y > 2.95f);
+        controller.Move(new Vector3(0f, -3f, 0f));
         player.GetComponent<MecanimPositionFix>().AlignZ(2f);
         Frames();
         Assert.Equal(2f, player.transform.position.z);

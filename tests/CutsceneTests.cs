@@ -1,3 +1,4 @@
+using System.Globalization;
 using Game;
 using Moon.Gui;
 using UnityEngine;
@@ -63,6 +64,7 @@ public class CutsceneTests : SceneTest
     [Fact]
     public void WaitStateCountsOnlyWhileTheActorStaysInTheStateAndHaltRewinds()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GameObject player = Player();
         Level(player);
         Animator animator = player.GetComponent<Animator>();

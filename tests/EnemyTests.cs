@@ -48,6 +48,13 @@ public class EnemyTests : SceneTest
         alien.path = Make("Path", 8f);
         Frames();
         Assert.Equal(0.1f, Direction(alien.gameObject), 3);
+        CharacterController controller = alien.GetComponent<CharacterController>();
+        controller.Move(new Vector3(0f, 3f, 0f));
+        Seconds(1.5f);
+        controller.Move(new Vector3(0f, 3f, 0f));
+        Frames();
+        Assert.True(alien.transform.position.y > 2.95f);
+        controller.Move(new Vector3(0f, -3f, 0f));
         player.transform.position = new Vector3(5f, 0f, 0f);
         Frames();
         Assert.Equal(-2f, Direction(alien.gameObject), 3);

@@ -72,6 +72,11 @@ public class LevelTests : SceneTest
         Assert.False(SoundManager.Effects.isPlaying);
         Seconds(0.7f);
         Assert.True(SoundManager.Effects.isPlaying);
+        sound.timeToPlay = 0.05f;
+        Seconds(0.48f);
+        SoundManager.Effects.Stop();
+        Frames();
+        Assert.False(SoundManager.Effects.isPlaying);
     }
 
     [Fact]

@@ -198,7 +198,10 @@ public class PuzzleTests : SceneTest
         action.conditionState = "On";
         action.perform = Cutscene(Make("Perform"));
         action.cancel = Cutscene(Make("Cancel"));
+        ActionButton targetless = Button(null, door, 3f);
+        targetless.useRange = false;
         Frames();
+        Tap(targetless.GetComponent<TapGesture>());
         Tap(button.GetComponent<TapGesture>());
         Assert.True(action.cancel.enabled);
         Assert.False(action.perform.enabled || Param(door, "Open"));

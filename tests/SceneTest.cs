@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Game;
 using TouchScript.Gestures;
@@ -16,6 +17,7 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
     readonly List<GameObject> loading = new List<GameObject>();
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
     protected SceneTest()
     {
@@ -29,6 +31,7 @@ public abstract class SceneTest : IDisposable
 
     public void Dispose()
     {
+        CultureInfo.CurrentCulture = culture;
         Host.Reset();
         File.Delete(PlayerPrefs.path);
     }

@@ -229,9 +229,11 @@ namespace Game {
 				}
 				
 				fallDistance = 0;
+				vSpeed = 0;
 			}
 			else {
 				fallDistance = 0;
+				vSpeed = 0;
 			}
 
 			if (activePlatform != null) {

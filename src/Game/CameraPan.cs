@@ -93,7 +93,7 @@ namespace Game
 			followTarget = specialTarget;
 		}
 
-		if(followMode)
+		if(followMode && followTarget != null)
 		{		
 			// SmoothDamp keeps velocity between frames; the step is turned into a displacement so
 			// it goes through the same clamping as a drag.

@@ -70,6 +70,8 @@ namespace Game
 			{
 				accumulateH = 0;
 				accumulateV = 0;
+				directionH = 0;
+				directionV = 0;
 			}
 			
 			// Each step is credited to its dominant axis only, so diagonal swipes count toward one

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Moon.Core;
 using Moon.Effects;
@@ -144,7 +145,7 @@ namespace Game
 		else if(commandParams[0] == "WaitTime")
 		{
 			currentState = CommanderState.WaitTime;
-			timer.Set(0, 1, float.Parse(commandParams[1]));
+			timer.Set(0, 1, float.Parse(commandParams[1], CultureInfo.InvariantCulture));
 			timer.Start();
 		}
 		else if(commandParams[0] == "WaitState")
@@ -153,7 +154,7 @@ namespace Game
 			// Matched against the full path hash on the base layer, e.g. "Base Layer.Idle".
 			waitStateId = Animator.StringToHash("Base Layer." + commandParams[1]);
 			// The timer starts only once the actor reaches the named state.
-			timer.Set(0, 1, float.Parse(commandParams[2]));
+			timer.Set(0, 1, float.Parse(commandParams[2], CultureInfo.InvariantCulture));
 		}
 		else if(commandParams[0] == "WaitTouch")
 		{

@@ -120,9 +120,11 @@ namespace Game
 			        helper.Land();
 			    }
 			    fallDistance = 0f;
+			    vSpeed = 0f;
 			}
 			else {
 			    fallDistance = 0f;
+			    vSpeed = 0f;
 			}
 
 
