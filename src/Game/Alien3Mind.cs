@@ -94,7 +94,7 @@ namespace Game {
 			
 			heightRay = new Ray(transform.position, Vector3.down);
 			
-			capsule = GetComponent<CapsuleCollider>() as CapsuleCollider;
+			capsule = GetComponent<CapsuleCollider>();
 			
 			player = target.GetComponent("ActorInput2DHelper") as ActorInput2DHelper;
 			

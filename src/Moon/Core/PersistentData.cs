@@ -35,7 +35,7 @@ namespace Moon.Core
         {
             foreach (string key in data.Keys)
             {
-                PlayerPrefs.SetString(key, data[key] as string);
+                PlayerPrefs.SetString(key, data[key]);
             }
             PlayerPrefs.Save();
         }

@@ -37,7 +37,7 @@ namespace Moon.Effects
         void Start()
         {
             // Half-size panel centred on screen: 1920x1080 gives 960x540 at (480, 270).
-            panel = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+            panel = new Rect(0f, 0f, Screen.width, Screen.height);
             panel.width = panel.width * 0.5f;
             panel.height = panel.height * 0.5f;
             panel.x = panel.width * 0.5f;
