@@ -3,9 +3,6 @@ using Moon.Core;
 
 namespace Game
 {
-using UnityEngine;
-
-
 public class GameManager : Singleton<GameManager>
 {
 	public PlayerInput players;

@@ -138,8 +138,6 @@ namespace Game
                     controller.Move(moveDistance);
                 }
             }
-            else {
-            }
             // Cleared every frame, so the carry only continues while later Move calls keep hitting
             // the platform.
             activePlatform = null;
