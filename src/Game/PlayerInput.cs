@@ -17,10 +17,10 @@ namespace Game
 		
 		private GameObject currentPlayer;
 		
+		public bool allowInput = true;
 		/// <summary>
 		/// PassGranted sets movePlayer back to true when a door pass is granted.
 		/// </summary>
-		public bool allowInput = true;
 		public bool movePlayer = true;
 
 		void Awake()
