@@ -3,7 +3,7 @@ using TouchScript.Gestures;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2 to 8: touch input, two players, camera, the character's plane, actions, ledges, companion.</summary>
+/// <summary>Touch input, two players, camera, the character's plane, actions, ledges, companion.</summary>
 public class ActorTests : SceneTest
 {
     GameObject CameraRig()

@@ -4,7 +4,7 @@ using Moon.Gui;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: cutscene scripts.</summary>
+/// <summary>Cutscene scripts.</summary>
 public class CutsceneTests : SceneTest
 {
     Commander Script(GameObject actor, GameObject[] targets, params string[] commands)

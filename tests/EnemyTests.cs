@@ -3,7 +3,7 @@ using TouchScript.Gestures;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9 to 12: alien, patrol robot, the player's laser, mantis boss.</summary>
+/// <summary>Alien, patrol robot, the player's laser, mantis boss.</summary>
 public class EnemyTests : SceneTest
 {
     Alien3Mind Alien(GameObject player, float x)

@@ -7,7 +7,7 @@ using TouchScript.Gestures;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 17 to 23: music and sounds, level exit, menu and progress, splash and fades, text, effects, helpers.</summary>
+/// <summary>Music and sounds, level exit, menu and progress, splash and fades, text, effects, helpers.</summary>
 public class LevelTests : SceneTest
 {
     AudioSource MusicArea(float x)

@@ -4,7 +4,7 @@ using TouchScript.Gestures;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13 to 16: keypad, wave puzzle, context action button, tutorial hints.</summary>
+/// <summary>Keypad, wave puzzle, context action button, tutorial hints.</summary>
 public class PuzzleTests : SceneTest
 {
     GameObject[] Symbols(string name) { return Enumerable.Range(0, 9).Select(i => Make(name + i)).ToArray(); }
